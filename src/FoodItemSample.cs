@@ -23,5 +23,6 @@ public class FoodItemSample : MonoBehaviour
 
     public void InstantiateFoodItem()
     {
+        Instantiate(foodModel, foodInstantiatePosition.position, foodInstantiatePosition.rotation);
     }
 }

@@ -80,6 +80,8 @@ public class GameManagement : MonoBehaviour
             }
 
             timerHandler = gameObject.GetComponent<TimerHandler>();
+            timerHandler.minutesToRefill = levelsHandler.activeLevel.levelTotalTime;
+            timerHandler.StartTimer();
         }
     }
 

@@ -38,7 +38,7 @@ public class Transformation : MonoBehaviour
 
     void PlayVideo(string videoName)
     {
-     
+        Handheld.PlayFullScreenMovie(videoName, Color.black, FullScreenMovieControlMode.Hidden);
     }
 
     public void ClickToTransformToVehicle()

@@ -1,15 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using DRAVOLIN.Cutscene;
 using DRAVOLIN.CutScene;
-using DRAVOLIN.CutsceneDialog;
 using System.Linq;
 using System;
-using UnityStandardAssets.Vehicles.Helicopter;
-using UnityStandardAssets.Vehicles.Car;
 using DevGameArchitecture;
-using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 namespace DevGameArchitecture
@@ -48,6 +43,7 @@ namespace DevGameArchitecture
             EventHandler.OnLevelComplete.AddListener(UpdateChapterObjective);
             EventHandler.OnLevelComplete.AddListener(UpdateStageObjective);
             EventHandler.OnLevelFail.AddListener(UpdateChapterObjective);
+            EventHandler.OnPlayerTransform.AddListener(UpdateTransformation);
             // Chapter and stage come from the saved prefs each time this is enabled, so those
             // prefs must be set before this object is enabled.
             currentChapter = GameDataManager.instance.GetChapterByID(PrefsHandler.GetInstance().CURRENT_PLAYING_CHAPTER);
@@ -62,6 +58,13 @@ namespace DevGameArchitecture
             EventHandler.OnLevelFail.RemoveListener(UpdateChapterObjective);
             EventHandler.OnLevelComplete.RemoveListener(UpdateChapterObjective);
             EventHandler.OnLevelComplete.RemoveListener(UpdateStageObjective);
+            EventHandler.OnPlayerTransform.RemoveListener(UpdateTransformation);
+        }
+
+        void UpdateTransformation(GameObject playerForm)
+        {
+            // The drone counts as the vehicle.
+            transformation = playerForm == PlayerTransformationHandler.instance.playerDronePrefab ? 1 : 0;
         }
 
         void Awake()
@@ -149,6 +152,7 @@ namespace DevGameArchitecture
                     }
                 }
             }
+            GameDataManager.instance.UpdateChaptersDataToDatabase();
         }
 
         /// <summary>
@@ -199,6 +203,7 @@ namespace DevGameArchitecture
                 }
             }
             CheckObjectiveAchievement();
+            GameDataManager.instance.UpdateChaptersDataToDatabase();
         }
 
         void CheckObjectiveAchievement()

@@ -16,6 +16,7 @@ namespace DevGameArchitecture
         public GameObject thisObject;
         private GameManagement gameManagement;
         public CoinsManager coinsManager;
+        public string removeAdsProductID;
         AsyncOperation asyncOperation;
 
         private int playerIndex;
@@ -279,10 +280,12 @@ namespace DevGameArchitecture
         // Store methods
         public void RestorePurchases()
         {
+            IAPPlugin.instance.RestorePurchases();
         }
 
         public void BuyItem()
         {
+            IAPPlugin.instance.BuyProductID(removeAdsProductID);
         }
         public void PlayButtonSFX()
         {

@@ -1,0 +1,8 @@
+namespace DevGameArchitecture
+{
+    [System.Serializable]
+    public class DevDamage
+    {
+        public float damageValue;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace DevGameArchitecture
+{
+    /// <summary>
+    /// Base class of every DevGameArchitecture component.
+    /// </summary>
+    public class DevMonoBehaviour : MonoBehaviour
+    {
+    }
+}
