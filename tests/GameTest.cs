@@ -35,6 +35,20 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Loads one of the example's scenes and runs its first frame.</summary>
+        protected static void Load(string scene)
+        {
+            Scenes.Register();
+            Host.LoadScene(scene);
+            Host.Step();
+        }
+
+        /// <summary>The scene's object of that name, or the first one with a component of that type.</summary>
+        protected static T Find<T>(string name = null) where T : Component
+        {
+            return Host.SceneObjects().Where(g => name == null || g.name == name).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+        }
+
         protected static GameObject Make(string name, GameObject parent = null, bool active = true)
         {
             GameObject go = new GameObject(name);
