@@ -99,6 +99,7 @@ namespace UnityEngine
         {
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
+            bool wasActive = gameObject.activeInHierarchy;
             if (parentTransform != null)
             {
                 parentTransform.children.Remove(this);
@@ -113,7 +114,10 @@ namespace UnityEngine
                 position = worldPosition;
                 rotation = worldRotation;
             }
-            Host.RefreshTree(gameObject);
+            if (wasActive != gameObject.activeInHierarchy)
+            {
+                Host.RefreshTree(gameObject);
+            }
         }
 
         public Vector3 TransformPoint(Vector3 point)
