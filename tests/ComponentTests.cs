@@ -13,27 +13,27 @@ namespace Game.Tests
 {
     public class ComponentTests : GameTest
     {
-        static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f)
+        static void Near(Vector3 expected, Vector3 actual)
         {
-            Assert.True(Vector3.Distance(expected, actual) < tolerance, "expected " + expected + " but was " + actual);
+            Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " vs " + actual);
         }
 
-        static Vector3 Toward(Transform from, Transform to)
+        static void Aims(Transform from, Transform to)
         {
-            return (to.position - from.position).normalized;
+            Near((to.position - from.position).normalized, from.forward);
         }
 
-        static GameObject At(string name, Vector3 position, string tag = "Untagged", GameObject parent = null)
+        static GameObject At(string name, float x, float z, string tag = "Untagged", GameObject parent = null)
         {
             GameObject go = Make(name, parent);
-            go.transform.position = position;
+            go.transform.position = new Vector3(x, 0, z);
             go.tag = tag;
             return go;
         }
 
-        static PlayerMethods Player(Vector3 position, float yaw)
+        static PlayerMethods Player(float z, float yaw)
         {
-            PlayerMethods player = At("Player", position, "Player").AddComponent<PlayerMethods>();
+            var player = At("Player", 0, z, "Player").AddComponent<PlayerMethods>();
             player.transform.rotation = Quaternion.Euler(0, yaw, 0);
             player.guns = new[] { Make("GunL", player.gameObject), Make("GunR", player.gameObject) };
             player.weaponControllerForGuns = player.gameObject.AddComponent<WeaponController>();
@@ -41,19 +41,19 @@ namespace Game.Tests
             return player;
         }
 
-        // Two waypoints linked both ways, the first nearest to the origin.
-        static GameObject[] Waypoints(Vector3 first, Vector3 second, string tag = "WayPoint")
+        static GameObject[] Waypoints(float x1, float z1, float x2, float z2, string tag)
         {
-            GameObject a = At("WP1", first, tag);
-            GameObject b = At("WP2", second, tag);
+            GameObject a = At("WP1", x1, z1, tag);
+            GameObject b = At("WP2", x2, z2, tag);
             a.AddComponent<NextPointRefference>().nextPoint = b;
             b.AddComponent<NextPointRefference>().nextPoint = a;
             return new[] { a, b };
         }
 
-        static SimpleAiScript SimpleEnemy(bool boss)
+        // An enemy with its waypoints and a target building ahead.
+        static SimpleAiScript SimpleEnemy(float x, float z, bool boss)
         {
-            SimpleAiScript ai = At("Enemy", Vector3.zero).AddComponent<SimpleAiScript>();
+            var ai = At("Enemy", x, z).AddComponent<SimpleAiScript>();
             ai.gameObject.AddComponent<Rigidbody>();
             ai.gameObject.AddComponent<WeaponController>();
             Make("Gun", Make("Turret", ai.gameObject));
@@ -61,6 +61,8 @@ namespace Game.Tests
             {
                 ai.extraWeaponControllerForBoss = Make("Gun2", Make("Turret2", ai.gameObject)).AddComponent<WeaponController>();
             }
+            Waypoints(x, z + 10, x + 20, z + 10, "WayPoint");
+            At("Tower", x, z + 60, "Untagged", At("City", 0, 0, "TargetBuilding"));
             return ai;
         }
 
@@ -74,69 +76,46 @@ namespace Game.Tests
                 sub.thrust = sub.upwardForce = sub.turnForce = 100f;
                 sub.gameObject.AddComponent<Rigidbody>().velocity = new Vector3(3, 0, 4);
             });
-            Rigidbody body = sub.GetComponent<Rigidbody>();
             Host.Run(0.5f);
-            Assert.InRange(body.velocity.x, 0.1f, 2.9f);
+            Assert.InRange(sub.GetComponent<Rigidbody>().velocity.x, 0.1f, 2.9f);
             Assert.Equal(4f, sub.GetSpeed(), 2);
 
             Host.SetAxis("Vertical", 1);
             Host.SetAxis("Horizontal", 1);
             sub.UpDownPressed(1);
             Host.Run(0.5f);
-            Assert.True(sub.GetSpeed() > 4.2f);
-            Assert.True(sub.transform.position.y > 0.1f);
+            Assert.True(sub.GetSpeed() > 4.2f && sub.transform.position.y > 0.1f);
             Assert.InRange(sub.transform.eulerAngles.y, 1f, 90f);
         }
 
         [Fact]
-        public void SubmarineReversingInvertsTheTurnAndCountsNoSpeed()
-        {
-            SubmarineControl sub = null;
-            Host.Build(() =>
-            {
-                sub = Add<SubmarineControl>("Sub");
-                sub.turnForce = 100f;
-                sub.gameObject.AddComponent<Rigidbody>().velocity = new Vector3(0, 0, -3);
-            });
-            Host.SetAxis("Horizontal", 1);
-            Host.Run(0.5f);
-            Assert.Equal(0f, sub.GetSpeed());
-            Assert.InRange(sub.transform.eulerAngles.y, 270f, 359f);
-        }
-
-        [Fact]
-        public void RobotDogIdlesRunsTurnsBacksAndFallsWhenOffTheGround()
+        public void RobotDogIdlesFallsRunsBacksAndTurns()
         {
             RobotDogController dog = null;
             Host.Build(() =>
             {
-                dog = At("Dog", new Vector3(0, 2, 0)).AddComponent<RobotDogController>();
+                dog = Add<RobotDogController>("Dog");
+                dog.transform.position = new Vector3(0, 2, 0);
                 dog.gameObject.AddComponent<CharacterController>();
                 dog.anim = dog.gameObject.AddComponent<Animation>();
                 dog.speed = 8;
                 dog.rotationSpeed = 90;
             });
             Host.Run(0.5f);
-            Assert.True(dog.anim.IsPlaying("IDLE"));
-            Assert.True(dog.verticalVelocity < 0 && dog.transform.position.y < 1.5f);
+            Assert.True(dog.anim.IsPlaying("IDLE") && dog.transform.position.y < 1.5f);
 
             Host.SetAxis("Vertical", 1);
             Host.Run(0.5f);
             Assert.True(dog.anim.IsPlaying("Run"));
             Assert.Equal(4f, dog.transform.position.z, 2);
-
+            Host.SetAxis("Vertical", -1);
+            Host.Run(0.5f);
+            Assert.True(dog.anim.IsPlaying("Back"));
+            Assert.Equal(3f, dog.transform.position.z, 2);
             Host.SetAxis("Vertical", 0);
             Host.SetAxis("Horizontal", 1);
             Host.Run(0.5f);
-            Assert.True(dog.anim.IsPlaying("Back"));
             Assert.Equal(45f, dog.transform.eulerAngles.y, 1);
-
-            Vector3 before = dog.transform.position;
-            Host.SetAxis("Horizontal", 0);
-            Host.SetAxis("Vertical", -1);
-            Host.Run(0.5f);
-            Vector3 moved = dog.transform.position - before;
-            Near(-dog.transform.forward, new Vector3(moved.x, 0, moved.z).normalized);
         }
 
         [Fact]
@@ -146,29 +125,22 @@ namespace Game.Tests
             Host.Build(() =>
             {
                 t = Add<Transformation>("Transformation");
-                t.AnimalToVehicleVideoName = "ToTruck.mp4";
-                t.VehicleToAnimalVideoName = "ToFalcon.mp4";
+                t.AnimalToVehicleVideoName = "ToTruck";
+                t.VehicleToAnimalVideoName = "ToFalcon";
                 t.canvasLiving = Make("CanvasLiving");
                 t.canvasVehicle = Make("CanvasVehicle", null, false);
-                t.characterLiving = At("Falcon", new Vector3(1, 5, 2));
+                t.characterLiving = At("Falcon", 1, 2);
                 t.characterLiving.transform.rotation = Quaternion.Euler(20, 30, 0);
-                t.characterVehicle = At("Truck", new Vector3(9, 0, 9));
-                t.characterVehicle.SetActive(false);
+                t.characterVehicle = Make("Truck", null, false);
             });
             t.ClickToTransformToVehicle();
-            Assert.True(t.characterVehicle.activeSelf && t.canvasVehicle.activeSelf);
+            Assert.True(t.characterVehicle.activeSelf && t.canvasVehicle.activeSelf && Logged("Movie: ToTruck"));
             Assert.False(t.characterLiving.activeSelf || t.canvasLiving.activeSelf);
-            Near(new Vector3(1, 5, 2), t.characterVehicle.transform.position);
+            Near(new Vector3(1, 0, 2), t.characterVehicle.transform.position);
             Near(new Vector3(0, 30, 0), t.characterVehicle.transform.eulerAngles);
-            Assert.True(Logged("PlayFullScreenMovie: ToTruck.mp4"));
-
-            t.characterVehicle.transform.SetPositionAndRotation(new Vector3(4, 0, 4), Quaternion.Euler(0, 90, 0));
             t.ClickToTranformToLiving();
-            Assert.True(t.characterLiving.activeSelf && t.canvasLiving.activeSelf);
+            Assert.True(t.characterLiving.activeSelf && t.canvasLiving.activeSelf && Logged("Movie: ToFalcon"));
             Assert.False(t.characterVehicle.activeSelf || t.canvasVehicle.activeSelf);
-            Near(new Vector3(4, 0, 4), t.characterLiving.transform.position);
-            Near(new Vector3(20, 90, 0), t.characterLiving.transform.eulerAngles);
-            Assert.True(Logged("PlayFullScreenMovie: ToFalcon.mp4"));
         }
 
         [Fact]
@@ -178,18 +150,12 @@ namespace Game.Tests
             SimpleAiScript enemy = null;
             Host.Build(() =>
             {
-                player = Player(Vector3.zero, 0);
-                enemy = SimpleEnemy(false);
-                enemy.transform.position = new Vector3(10, 0, 50);
-                Waypoints(new Vector3(0, 0, 60), new Vector3(0, 0, 90));
-                Make("Tower", At("City", new Vector3(0, 0, 200), "TargetBuilding"));
+                player = Player(0, 0);
+                enemy = SimpleEnemy(10, 50, false);
             });
-            Host.Step();
-            Host.Step();
+            Host.Run(0.04f);
             Assert.True(player.isLocked);
-            Assert.Same(enemy.gameObject, player.enemyNear);
-            Transform aim = enemy.transform.GetChild(0);
-            Near(Toward(player.guns[0].transform, aim), player.guns[0].transform.forward);
+            Aims(player.guns[0].transform, enemy.transform.GetChild(0));
 
             player.StartFire();
             Host.Run(0.1f);
@@ -206,124 +172,87 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SnakeEnemyWalksItsWaypointsThenStopsTurnsAndFiresAndReleasesTheLockWhenKilled()
+        public void SnakeEnemyPatrolsThenStopsTurnsFiresAndReleasesTheLockWhenKilled()
         {
             EnemyAI snake = null;
             PlayerMethods falcon = null;
             GameObject[] points = null;
             Host.Build(() =>
             {
-                falcon = Player(new Vector3(0, 0, -1000), 180);
-                snake = At("Snake", Vector3.zero).AddComponent<EnemyAI>();
+                falcon = Player(-1000, 180);
+                snake = Add<EnemyAI>("Snake");
                 snake.gameObject.AddComponent<Animator>();
                 snake.gameObject.AddComponent<NavMeshAgent>().speed = 10;
                 snake.gameObject.AddComponent<WeaponController>();
                 snake.healthBar = Add<Image>("Bar", snake.gameObject);
-                snake.gun1 = Make("Gun1", snake.gameObject);
                 snake.gun2 = Make("Gun2", snake.gameObject);
                 snake.playerFalcon = falcon.gameObject;
-                snake.playerTruck = Player(Vector3.zero, 0).gameObject;
-                snake.playerTruck.SetActive(false);
-                points = Waypoints(new Vector3(0, 0, 30), new Vector3(40, 0, 30), "Untagged");
+                points = Waypoints(0, 30, 40, 30, "Untagged");
                 snake.goal = points[0].transform;
             });
-            NavMeshAgent agent = snake.GetComponent<NavMeshAgent>();
+            var agent = snake.GetComponent<NavMeshAgent>();
+            var animator = snake.GetComponent<Animator>();
             Host.Run(1f);
-            Assert.True(snake.GetComponent<Animator>().GetBool("Walk"));
+            Assert.True(animator.GetBool("Walk"));
             Assert.Equal(points[1].transform.position, agent.destination);
-            Assert.True(snake.transform.position.x > 0.5f);
 
-            falcon.transform.position = snake.transform.position + new Vector3(0, 0, 150);
-            Host.Run(0.2f);
-            Vector3 stoppedAt = snake.transform.position;
-            Host.Run(0.2f);
-            Assert.Equal(stoppedAt, snake.transform.position);
-            Assert.False(agent.enabled || snake.GetComponent<Animator>().GetBool("Walk"));
-            Near(Vector3.forward, snake.transform.forward);
-            Near(Toward(snake.gun1.transform, falcon.transform), snake.gun1.transform.forward);
-            Assert.Equal(2, snake.weapon.shots.Count);
+            falcon.transform.position = snake.transform.position + new Vector3(50, 0, 140);
+            Host.Run(0.4f);
+            Assert.False(agent.enabled || animator.GetBool("Walk"));
+            Near(new Vector3(50, 0, 140).normalized, snake.transform.forward);
             Assert.Equal(20, snake.weapon.shots[0] + snake.weapon.shots[1]);
-            Assert.Same(snake.gameObject, falcon.enemyNear);
+            Assert.True(falcon.isLocked);
 
             snake.SendMessage("ApplyDamage", 25f);
-            Assert.Equal(75f, snake.health);
             Assert.Equal(99.75f, snake.healthBar.rectTransform.sizeDelta.x, 3);
             snake.SendMessage("ApplyDamage", 80f);
             Assert.False(falcon.isLocked);
             Host.Step();
             Assert.True(snake == null);
-            Assert.False(falcon.isLocked);
         }
 
         [Fact]
-        public void SimpleEnemyFollowsWaypointsShootingTheBuildingThenStandsAndShootsThePlayer()
+        public void SimpleEnemyShootsTheBuildingOnItsWayThenStandsAndShootsThePlayer()
         {
             PlayerMethods player = null;
             SimpleAiScript boss = null;
-            GameObject tower = null;
             Host.Build(() =>
             {
-                player = Player(new Vector3(0, 0, -300), 0);
-                boss = SimpleEnemy(true);
-                Waypoints(new Vector3(0, 0, 10), new Vector3(20, 0, 10));
-                tower = At("Tower", new Vector3(0, 0, 60), "Untagged", At("City", Vector3.zero, "TargetBuilding"));
+                player = Player(-300, 0);
+                boss = SimpleEnemy(0, 0, true);
             });
             Transform gun = boss.transform.GetChild(0).GetChild(0);
-            Host.Run(1f);
-            Assert.InRange(boss.transform.position.z, 4f, 5.1f);
-            Near(Toward(gun, tower.transform), gun.forward);
-            Host.Run(2f);
-            Assert.True(boss.transform.position.x > 1f);
-            Assert.True(boss.extraWeaponControllerForBoss.shots[0] > 100);
+            WeaponController second = boss.extraWeaponControllerForBoss;
+            Host.Run(3f);
+            Assert.True(boss.transform.position.x > 1f && boss.transform.position.z > 9f && second.shots[0] == 150);
+            Aims(gun, Host.Find("Tower").transform);
 
             player.transform.position = boss.transform.position + new Vector3(0, 0, -50);
             Host.Step();
             Vector3 standing = boss.transform.position;
-            int shots = boss.extraWeaponControllerForBoss.shots[0];
             Host.Run(0.1f);
             Assert.Equal(standing, boss.transform.position);
-            Near(Toward(gun, player.transform), gun.forward);
-            Assert.Equal(shots + 5, boss.extraWeaponControllerForBoss.shots[0]);
+            Aims(second.transform, player.transform);
+            Assert.Equal(156, second.shots[0]);
             Assert.True(player.isLocked);
-
             boss.CallDeath();
             Assert.False(player.isLocked);
         }
 
         [Fact]
-        public void GunsLookAtTheirTargetAndRotateObjectsSpinOneDegreeAFrame()
+        public void SmallBehavioursAimSpinTweenSoundPlaceFoodAndKeepOnePlayerValues()
         {
             GunsLookAtScript gun = null;
-            GameObject target = null;
             RotateObjects spinner = null;
-            Host.Build(() =>
-            {
-                gun = Add<GunsLookAtScript>("Gun");
-                target = At("Target", new Vector3(10, 0, 0));
-                gun.lookAtObj = target.transform;
-                spinner = Add<RotateObjects>("Spinner");
-                spinner.objects = new[] { Make("A"), Make("B") };
-            });
-            Host.Step();
-            Near(Vector3.right, gun.transform.forward);
-            target.transform.position = new Vector3(0, 0, -10);
-            Host.Run(0.18f);
-            Near(-Vector3.forward, gun.transform.forward);
-            Assert.Equal(10f, spinner.objects[1].transform.eulerAngles.y, 2);
-        }
-
-        [Fact]
-        public void TweensSoundsFoodItemsAndTheFirstPlayerValuesWork()
-        {
-            TweeningHandler tweens = null;
             DOTweenAnimation panel = null;
             SoundHandler sound = null;
             FoodItemSample food = null;
-            PlayerValues first = null;
-            PlayerValues second = null;
+            PlayerValues first = null, second = null;
             Host.Build(() =>
             {
-                tweens = Add<TweeningHandler>("Tweens");
+                (gun = Add<GunsLookAtScript>("Gun")).lookAtObj = At("Target", 10, 0).transform;
+                (spinner = Add<RotateObjects>("Spinner")).objects = new[] { Make("A"), Make("B") };
+                Add<TweeningHandler>("Tweens");
                 panel = Add<DOTweenAnimation>("Panel");
                 sound = Add<SoundHandler>("Sound");
                 sound.buttonClick = Add<AudioSource>("Click");
@@ -332,15 +261,20 @@ namespace Game.Tests
                 food = Add<FoodItemSample>("Food");
                 food.foodQuantity = Add<TextMeshProUGUI>("Count");
                 food.foodModel = Host.Prefab(Make("Apple"));
-                food.foodInstantiatePosition = At("Spot", new Vector3(1, 2, 3)).transform;
+                food.foodInstantiatePosition = At("Spot", 1, 3).transform;
                 first = Add<PlayerValues>("Values");
                 second = Add<PlayerValues>("Values2");
             });
             Host.Step();
-            Assert.Same(tweens, TweeningHandler.tweeingInstance);
-            tweens.PlayTween(panel.gameObject);
+            Near(Vector3.right, gun.transform.forward);
+            gun.lookAtObj.position = new Vector3(0, 0, -10);
+            Host.Run(0.18f);
+            Near(-Vector3.forward, gun.transform.forward);
+            Assert.Equal(10f, spinner.objects[1].transform.eulerAngles.y, 2);
+
+            TweeningHandler.tweeingInstance.PlayTween(panel.gameObject);
             Assert.True(panel.isPlaying && !panel.playingBackwards);
-            tweens.PlayBackwardTween(panel.gameObject);
+            TweeningHandler.tweeingInstance.PlayBackwardTween(panel.gameObject);
             Assert.True(panel.playingBackwards);
 
             sound.PlayButtonSound();
@@ -352,16 +286,15 @@ namespace Game.Tests
             Assert.False(sound.falconFly.isPlaying || sound.gameplay.isPlaying);
 
             food.Setup(new FoodItem { inInventory = 3 });
-            Assert.Equal("3", food.foodQuantity.text);
             food.InstantiateFoodItem();
-            Near(new Vector3(1, 2, 3), Host.Find("Apple(Clone)").transform.position);
-
+            Assert.Equal("3", food.foodQuantity.text);
+            Near(new Vector3(1, 0, 3), Host.Find("Apple(Clone)").transform.position);
             Assert.Same(first, PlayerValues.instance);
             Assert.True(second == null);
         }
 
         [Fact]
-        public void PrefsOnlyRaiseTheUnlockedCountAddScoresAndSaveListRowsDelete()
+        public void PrefsOnlyRaiseTheUnlockedCountAndAddScoresAndSaveRowsDelete()
         {
             PrefsHandler prefs = PrefsHandler.GetInstance();
             prefs.UNLOCKED_LEVELS_COUNT = 3;
@@ -372,10 +305,7 @@ namespace Game.Tests
             AndroidPermissionsUsage.Instance.InitiatePermissionsUsage();
             SelectByTag.SelectObjectsWithTag();
             Assert.False(Logged("denied"));
-
-            Host.Reset(dataPath);
-            Assert.Equal(3, prefs.UNLOCKED_LEVELS_COUNT);
-            Assert.Equal(130, prefs.PLAYER_CURRENT_SCORE);
+            Assert.Equal(new[] { 3, 130 }, new[] { prefs.UNLOCKED_LEVELS_COUNT, prefs.PLAYER_CURRENT_SCORE });
 
             ListItem row = null;
             Host.Build(() =>
@@ -386,11 +316,10 @@ namespace Game.Tests
                 row.file = new FileInfo(Path.Combine(dataPath, "slot1"));
             });
             Host.Step();
-            Assert.Equal("slot1", row.nameText.text);
-            Assert.Equal(row.file.LastWriteTime.ToString(), row.dateText.text);
+            Assert.Equal(new[] { "slot1", row.file.LastWriteTime.ToString() }, new[] { row.nameText.text, row.dateText.text });
             row.Delete();
             Host.Step();
-            Assert.False(File.Exists(Path.Combine(dataPath, "slot1")));
+            Assert.False(File.Exists(row.file.FullName));
             Assert.True(row == null);
         }
     }

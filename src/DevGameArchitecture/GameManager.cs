@@ -493,6 +493,7 @@ namespace DevGameArchitecture
                 // Remaining count is target minus progress, for example target 50 and progress 30
                 // shows "20 to go".
                 chapterObjective1ProgressText.text = (currentChapter.chapterObjectives[0].objectiveTarget - currentChapter.chapterObjectives[0].objectiveProgress) + " to go";
+                chapterObjective1ProgressText.enabled = true;
             }
             else
             {
@@ -509,6 +510,7 @@ namespace DevGameArchitecture
             if (currentChapter.chapterObjectives[1].objectiveProgress < currentChapter.chapterObjectives[1].objectiveTarget)
             {
                 chapterObjective2ProgressText.text = (currentChapter.chapterObjectives[1].objectiveTarget - currentChapter.chapterObjectives[1].objectiveProgress) + " to go";
+                chapterObjective2ProgressText.enabled = true;
             }
             else
             {
@@ -523,6 +525,7 @@ namespace DevGameArchitecture
             if (currentChapter.chapterObjectives[2].objectiveProgress < currentChapter.chapterObjectives[2].objectiveTarget)
             {
                 chapterObjective3ProgressText.text = (currentChapter.chapterObjectives[2].objectiveTarget - currentChapter.chapterObjectives[2].objectiveProgress) + " to go";
+                chapterObjective3ProgressText.enabled = true;
             }
             else
             {
