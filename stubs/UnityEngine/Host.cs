@@ -36,7 +36,7 @@ namespace UnityEngine
         static readonly List<Pending> destroys = new List<Pending>();
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
-        static readonly HashSet<(Rigidbody, GameObject)> contacts = new HashSet<(Rigidbody, GameObject)>();
+        static readonly HashSet<(GameObject, GameObject)> contacts = new HashSet<(GameObject, GameObject)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
@@ -289,40 +289,45 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Moves the bodies, then sends OnCollisionEnter to both sides of each pair that has come
+        /// within 1 unit, once per touch; at least one side of a pair has a Rigidbody.
+        /// </summary>
         static void Physics()
         {
-            List<Rigidbody> bodies = SceneObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null).ToList();
-            float dt = Time.deltaTime;
-            foreach (Rigidbody body in bodies)
-            {
-                body.Integrate(dt);
-            }
             List<GameObject> solids = SceneObjects().Where(g => g.activeInHierarchy && (g.GetComponent<Rigidbody>() != null || g.GetComponent<CharacterController>() != null)).ToList();
-            foreach (Rigidbody body in bodies)
+            foreach (GameObject solid in solids)
             {
-                foreach (GameObject other in solids)
+                solid.GetComponent<Rigidbody>()?.Integrate(Time.deltaTime);
+            }
+            for (int i = 0; i < solids.Count; i++)
+            {
+                for (int j = i + 1; j < solids.Count; j++)
                 {
-                    if (other == body.gameObject || body.destroyed || (other.GetComponent<Rigidbody>() is Rigidbody ob && bodies.IndexOf(ob) >= 0 && bodies.IndexOf(ob) < bodies.IndexOf(body)))
+                    GameObject a = solids[i];
+                    GameObject b = solids[j];
+                    if (a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null)
                     {
                         continue;
                     }
-                    bool touching = Vector3.Distance(body.transform.position, other.transform.position) < 1f;
-                    if (touching && contacts.Add((body, other)))
+                    if (Vector3.Distance(a.transform.position, b.transform.position) >= 1f)
                     {
-                        foreach (Behaviour b in body.gameObject.components.OfType<Behaviour>().ToList())
-                        {
-                            CallWith(b, "OnCollisionEnter", new Collision { gameObject = other });
-                        }
-                        foreach (Behaviour b in other.components.OfType<Behaviour>().ToList())
-                        {
-                            CallWith(b, "OnCollisionEnter", new Collision { gameObject = body.gameObject });
-                        }
+                        contacts.Remove((a, b));
                     }
-                    else if (!touching)
+                    else if (contacts.Add((a, b)))
                     {
-                        contacts.Remove((body, other));
+                        Collide(a, b);
+                        Collide(b, a);
                     }
                 }
+            }
+        }
+
+        static void Collide(GameObject self, GameObject other)
+        {
+            foreach (Behaviour b in self.components.OfType<Behaviour>().ToList())
+            {
+                CallWith(b, "OnCollisionEnter", new Collision { gameObject = other });
             }
         }
 
