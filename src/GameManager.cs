@@ -110,8 +110,8 @@ public class GameManager : MonoBehaviour
     {
 
         isPlayerDead = tps.currentHealth < 5f ? true : false;
-        // Health at or below 5 counts as a failure.
-        if (tps.currentHealth <= 5f && !levelFailed.activeSelf)
+        // Health at or below 5 counts as a failure, once: not again while a failure dialog is open.
+        if (tps.currentHealth <= 5f && !levelFailed.activeSelf && !reveiveDialog.activeSelf)
         {
             LevelFailedFun();
         }
@@ -124,7 +124,7 @@ public class GameManager : MonoBehaviour
         {
             levelTimeSlider.value -= Time.deltaTime;
         }
-        else
+        else if (!levelFailed.activeSelf && !reveiveDialog.activeSelf)
         {
             LevelFailedFun();
         }
@@ -234,8 +234,9 @@ public class GameManager : MonoBehaviour
         rateUsDialogCount++;
         ShowAD();
         // UnlockedLevel counts levels, while the index is 0-based, so only winning the highest
-        // open level unlocks another. For example, index 2 with UnlockedLevel 3 sets it to 4.
-        if (MainMenuScript.selectedLevelIndex + 1 == PlayerPrefs.GetInt("UnlockedLevel"))
+        // open level unlocks another. For example, index 2 with UnlockedLevel 3 sets it to 4. The
+        // last level (index 9) has no next one, so UnlockedLevel stays at most 10.
+        if (MainMenuScript.selectedLevelIndex + 1 == PlayerPrefs.GetInt("UnlockedLevel") && MainMenuScript.selectedLevelIndex < 9)
         {
             PlayerPrefs.SetInt("UnlockedLevel", PlayerPrefs.GetInt("UnlockedLevel") + 1);
         }

@@ -88,7 +88,7 @@ public class RobotDogController : MonoBehaviour
 
         if (controller.isGrounded)
         {
-            verticalVelocity = verticalVelocity;
+            verticalVelocity = 0;
         }
         else
         {

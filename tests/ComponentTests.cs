@@ -95,14 +95,18 @@ namespace Game.Tests
             Host.Build(() =>
             {
                 dog = Add<RobotDogController>("Dog");
-                dog.transform.position = new Vector3(0, 2, 0);
+                dog.transform.position = new Vector3(0, 5, 0);
                 dog.gameObject.AddComponent<CharacterController>();
                 dog.anim = dog.gameObject.AddComponent<Animation>();
                 dog.speed = 8;
                 dog.rotationSpeed = 90;
             });
-            Host.Run(0.5f);
+            Host.Run(1.25f);
             Assert.True(dog.anim.IsPlaying("IDLE") && dog.transform.position.y < 1.5f);
+            dog.transform.position = new Vector3(0, 5, 0);
+            Host.Run(0.25f);
+            Assert.True(dog.transform.position.y > 4.5f);
+            Host.Run(1f);
 
             Host.SetAxis("Vertical", 1);
             Host.Run(0.5f);

@@ -345,7 +345,8 @@ namespace Game.Tests
             Host.Step();
             Assert.True(game.reveiveDialog.activeSelf);
             Assert.Equal(0f, Time.timeScale);
-            Assert.True(AdsPlugin.Instance.adsShown > ads);
+            Host.Run(0.5f);
+            Assert.Equal(ads + 1, AdsPlugin.Instance.adsShown);
             game.ReviveYesButton();
             Assert.True(Logged("would show a rewarded video"));
             Assert.Equal(500f, Player(game).currentHealth);
@@ -357,9 +358,13 @@ namespace Game.Tests
             game.levelTimeSlider.value = 0.01f;
             Host.Run(0.04f);
             Assert.True(game.reveiveDialog.activeSelf);
+            ads = AdsPlugin.Instance.adsShown;
+            Host.Run(0.5f);
             game.ReviveNoButton();
+            Host.Run(0.5f);
             Assert.False(game.reveiveDialog.activeSelf);
             Assert.True(game.levelFailed.activeSelf);
+            Assert.Equal(ads, AdsPlugin.Instance.adsShown);
             Assert.Empty(Host.exceptions);
         }
 
@@ -395,11 +400,17 @@ namespace Game.Tests
             Win(Play(0));
             Assert.Equal(3, PlayerPrefs.GetInt("UnlockedLevel"));
 
+            PlayerPrefs.SetInt("UnlockedLevel", 10);
             GameManager game = Play(9);
             Win(game);
             Assert.False(game.nextButton.activeSelf);
+            Assert.Equal(10, PlayerPrefs.GetInt("UnlockedLevel"));
             game.NextButtonClick();
             Assert.Equal(9, MainMenuScript.selectedLevelIndex);
+            PlayerPrefs.SetInt("DefaultValues", 1);
+            Load("MainMenu");
+            Find<MainMenuScript>().SetLevelButton();
+            Assert.True(Find<MainMenuScript>().levelButton[9].interactable);
         }
 
         [Fact]
