@@ -61,7 +61,7 @@ public class AiScript : MonoBehaviour
             transform.rotation = Quaternion.LookRotation(dir);
         }
 
-        if (!gm.isPlayerDead)
+        if (isPlayerInRange && !isdead && !gm.isPlayerDead)
         {
             weapon.LaunchWeapon();
         }

@@ -62,15 +62,15 @@ public class EnergyHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Whole seconds since the last call, treating months as 30 days and years as 360. The result
-    /// is capped at the full refill time, so one long gap cannot subtract more than that.
+    /// Whole seconds since the last call, counted from when the clock last started. The result is
+    /// capped at the full refill time, so one long gap cannot subtract more than that.
     /// </summary>
     private int TimeFrameBetweenLateUpdateFrames()
     {
         previousTime = presentTime;
         presentTime = DateTime.Now;
-        prevTimeTemp = previousTime.Year * 31104000 + previousTime.Month * 2592000 + previousTime.Day * 86400 + previousTime.Hour * 3600 + previousTime.Minute * 60 + previousTime.Second;
-        currTimeTemp = presentTime.Year * 31104000 + presentTime.Month * 2592000 + presentTime.Day * 86400 + presentTime.Hour * 3600 + presentTime.Minute * 60 + presentTime.Second;
+        prevTimeTemp = (int)(previousTime - exitTime).TotalSeconds;
+        currTimeTemp = (int)(presentTime - exitTime).TotalSeconds;
         if (Mathf.Abs(prevTimeTemp - currTimeTemp) > minutesToRefill * 60)
         {
             return minutesToRefill * 60;

@@ -199,9 +199,8 @@ public class GameManager : MonoBehaviour
         if (enemiesDiedCounter >= levelManager.levelInfo[MainMenuScript.selectedLevelIndex].aiAttackers.Length)
         {
             StartCoroutine(LevelCompleteCrorutine());
+            GameAnalytics.NewDesignEvent("UI_Navigation:Gameplay_Screen:Level_Completed:" + MainMenuScript.selectedLevelIndex);
         }
-
-        GameAnalytics.NewDesignEvent("UI_Navigation:Gameplay_Screen:Level_Completed:" + MainMenuScript.selectedLevelIndex);
 
     }
 
@@ -231,7 +230,7 @@ public class GameManager : MonoBehaviour
         Time.timeScale = 0f;
         levelComplete.SetActive(true);
 
-        rateUsDialogCount++;
+        rateUsDialogCount = ++PrefsHandler.GetInstance().RATE_US_COUNTER;
         ShowAD();
         // UnlockedLevel counts levels, while the index is 0-based, so only winning the highest
         // open level unlocks another. For example, index 2 with UnlockedLevel 3 sets it to 4. The
@@ -250,8 +249,8 @@ public class GameManager : MonoBehaviour
 
         }
 
-        // Asks for a rating on every second win counted by this instance, until the RateUs pref is
-        // set.
+        // Asks for a rating on every second win, counted in the prefs across loads, until the RateUs
+        // pref is set.
         if (PlayerPrefs.GetInt("RateUs") == 0 && rateUsDialogCount % 2 == 0 && rateUsDialogCount > 0)
         {
             rateUsDialog.SetActive(true);

@@ -21,6 +21,7 @@ public class PlayerMethods : MonoBehaviour
     private PlayerValues playerValues;
 
     private bool isFiring;
+    private Coroutine firingRoutine;
 
     void Start()
     {
@@ -66,13 +67,13 @@ public class PlayerMethods : MonoBehaviour
     public void StartFire()
     {
         isFiring = true;
-        StartCoroutine(StartFiring());
+        firingRoutine = StartCoroutine(StartFiring());
     }
 
     public void StopFire()
     {
         isFiring = false;
-        StopCoroutine(StartFiring());
+        StopCoroutine(firingRoutine);
     }
 
     /// <summary>

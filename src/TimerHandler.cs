@@ -69,8 +69,8 @@ public class TimerHandler : MonoBehaviour
         previousTime = presentTime;
         presentTime = DateTime.Now;
 
-        prevTimeTemp = previousTime.Year * 31104000 + previousTime.Month * 2592000 + previousTime.Day * 86400 + previousTime.Hour * 3600 + previousTime.Minute * 60 + previousTime.Second;
-        currTimeTemp = presentTime.Year * 31104000 + presentTime.Month * 2592000 + presentTime.Day * 86400 + presentTime.Hour * 3600 + presentTime.Minute * 60 + presentTime.Second;
+        prevTimeTemp = (int)(previousTime - exitTime).TotalSeconds;
+        currTimeTemp = (int)(presentTime - exitTime).TotalSeconds;
 
         // Caps one step at the full countdown, so secondsLeft drops by at most minutesToRefill *
         // 60 per frame.

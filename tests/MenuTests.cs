@@ -290,6 +290,7 @@ namespace Game.Tests
             WeaponController weapon = attacker.GetComponentInChildren<WeaponController>();
             attacker.moveSpeed = 50f;
             string trail = "";
+            int patrolShots = weapon.shots.Sum();
             for (int frame = 0; frame < 250; frame++)
             {
                 Host.Step();
@@ -300,13 +301,14 @@ namespace Game.Tests
                 }
             }
             Assert.Contains("01230", trail);
+            Assert.Equal(patrolShots, weapon.shots.Sum());
 
             Transform player = game.levelManager.playerTransfrom;
             player.position = attacker.transform.position + new Vector3(20f, 0f, 0f);
-            int shots = weapon.shots[0];
+            int shots = weapon.shots.Sum();
             Host.Run(0.5f);
             Assert.InRange(Vector3.Distance(attacker.transform.position, player.position), 9f, 10.01f);
-            Assert.True(weapon.shots[0] > shots);
+            Assert.True(weapon.shots.Sum() > shots);
 
             attacker.TakeDamge(new vDamage { damageValue = 40 });
             Host.Step();
@@ -315,8 +317,10 @@ namespace Game.Tests
             attacker.TakeDamge(new vDamage { damageValue = 60 });
             Assert.True(attacker.isdead);
             Assert.Equal("Explosion(Clone)", attacker.transform.GetChild(attacker.transform.childCount - 1).name);
+            shots = weapon.shots.Sum();
             Host.Run(1.9f);
             Assert.False(attacker == null);
+            Assert.Equal(shots, weapon.shots.Sum());
             Host.Run(0.2f);
             Assert.True(attacker == null);
             Assert.Single(game.offscreen.targets);
@@ -326,9 +330,10 @@ namespace Game.Tests
             Player(game).currentHealth = 3f;
             Host.Step();
             weapon = Attackers()[0].GetComponentInChildren<WeaponController>();
-            shots = weapon.shots[0];
+            player.position = weapon.transform.position + new Vector3(5f, 0f, 0f);
+            shots = weapon.shots.Sum();
             Host.Run(0.1f);
-            Assert.Equal(shots, weapon.shots[0]);
+            Assert.Equal(shots, weapon.shots.Sum());
             Assert.Empty(Host.exceptions);
         }
 
@@ -390,6 +395,10 @@ namespace Game.Tests
             Host.Run(2.2f);
             Assert.NotSame(game, Find<GameManager>());
             Assert.Equal(210f, Find<GameManager>().levelTimeSlider.maxValue);
+            Host.Run(5f);
+            Find<GameManager>().ObjectiveDialogOkButton();
+            Win(Find<GameManager>());
+            Assert.True(Find<GameManager>().rateUsDialog.activeSelf);
             Assert.Empty(Host.exceptions);
         }
 

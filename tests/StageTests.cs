@@ -412,6 +412,7 @@ namespace Game.Tests
             Assert.True(tank == null);
             Assert.False(Chapter(1).chapterStages[0].survived);
 
+            Tank(1).fillBar = null;
             Tank(1).ApplyDamage(100);
             Assert.Equal(2, stage.deadEnemiesCounter);
             Assert.True(Chapter(1).chapterStages[0].survived);

@@ -97,13 +97,11 @@ namespace DevGameArchitecture
         {
             if (addHeight)
             {
-                // The new position is in world space, but the rotation is taken from the source's
-                // localRotation, so the two match only when the source has no rotated parent.
-                toPlayerTransform.SetPositionAndRotation(fromPlayerTransform.position + new Vector3(0, 20, 0), fromPlayerTransform.localRotation);
+                toPlayerTransform.SetPositionAndRotation(fromPlayerTransform.position + new Vector3(0, 20, 0), fromPlayerTransform.rotation);
             }
             else
             {
-                toPlayerTransform.SetPositionAndRotation(fromPlayerTransform.position, fromPlayerTransform.localRotation);
+                toPlayerTransform.SetPositionAndRotation(fromPlayerTransform.position, fromPlayerTransform.rotation);
             }
         }
         public void OffOnLevelComplete() 

@@ -104,12 +104,18 @@ namespace HWRWeaponSystem
                 isDead = true;
                 barScale.x = 0;
                 OnDeath();
-                fillBar.transform.parent.gameObject.SetActive(false);
+                if (fillBar != null)
+                {
+                    fillBar.transform.parent.gameObject.SetActive(false);
+                }
                 EventHandler.OnWeaponKill.Send(killedByWeapon);
                 EventHandler.OnEnemyDead.Send();
             }
 
-            fillBar.transform.localScale = barScale;
+            if (fillBar != null)
+            {
+                fillBar.transform.localScale = barScale;
+            }
         }
 
         void Dead(float distroyTime)
