@@ -408,7 +408,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 1, 1, 0 }, new[] { objectives.totalKillsCounter, objectives.rocketKillsCounter, objectives.miniGunKillsCounter });
             Assert.False(tank.fillBar.transform.parent.gameObject.activeSelf);
             Assert.NotNull(Host.Find("TankExplosion(Clone)"));
-            Host.Step();
+            Host.Run(3.1f);
             Assert.True(tank == null);
             Assert.False(Chapter(1).chapterStages[0].survived);
 

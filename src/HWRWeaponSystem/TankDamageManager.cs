@@ -125,8 +125,11 @@ namespace HWRWeaponSystem
                 Instantiate(Effect, transform.position, transform.rotation);
             }
 
-            gameObject.SetActive(false);
-            Destroy(gameObject);
+            if (distroyTime <= 0)
+            {
+                gameObject.SetActive(false);
+            }
+            Destroy(gameObject, distroyTime);
         }
     }
 }
