@@ -28,7 +28,7 @@ public class AiScript : MonoBehaviour
         healthSlider.maxValue = health;
         // Needs at least one waypoint; the weapon aims at its parent while patrolling.
         target = wayPoint[0].transform.parent;
-        gm = GameManager.instace;
+        gm = GameManager.instance;
     }
     void Update()
     {
@@ -78,7 +78,7 @@ public class AiScript : MonoBehaviour
             if (health <= 0)
             {
                 isdead = true;
-                GameManager.instace.CheckLevelComplete();
+                GameManager.instance.CheckLevelComplete();
                 // Parented to this enemy, so the explosion is removed along with it.
                 Instantiate(onDeathExplosion, transform.position, transform.rotation, transform);
                 Destroy(gameObject, 2.0f);

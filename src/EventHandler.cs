@@ -11,7 +11,7 @@ public static class EventHandler
     public static readonly GameEvent OnLevelFail = new GameEvent();
     public static readonly GameEvent OnLevelComplete = new GameEvent();
     public static readonly GameEvent OnEnemyDead = new GameEvent();
-    public static readonly GameEvent OnPartsPerchased = new GameEvent();
+    public static readonly GameEvent OnPartsPurchased = new GameEvent();
     public static readonly GameEvent<NonConsumableWeaponTypes> OnWeaponKill = new GameEvent<NonConsumableWeaponTypes>();
     public static readonly GameEvent<Camera> OnCameraChange = new GameEvent<Camera>();
     public static readonly GameEvent<GameObject> OnPlayerTransform = new GameEvent<GameObject>();

@@ -35,7 +35,7 @@ public class GameManager : MonoBehaviour
     /// Set in Awake, so it is ready before any Start in the scene runs; LevelManager.Start reads
     /// it.
     /// </summary>
-    public static GameManager instace;
+    public static GameManager instance;
     public Ralnetia.OffScreenIndicator offscreen;
     public bool isPlayerDead;
     /// <summary>
@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour
 
     public void Awake()
     {
-        instace = this;
+        instance = this;
     }
 
 
@@ -198,14 +198,14 @@ public class GameManager : MonoBehaviour
 
         if (enemiesDiedCounter >= levelManager.levelInfo[MainMenuScript.selectedLevelIndex].aiAttackers.Length)
         {
-            StartCoroutine(LevelCompleteCrorutine());
+            StartCoroutine(LevelCompleteCoroutine());
             GameAnalytics.NewDesignEvent("UI_Navigation:Gameplay_Screen:Level_Completed:" + MainMenuScript.selectedLevelIndex);
         }
 
     }
 
 
-    IEnumerator LevelCompleteCrorutine()
+    IEnumerator LevelCompleteCoroutine()
     {
         yield return new WaitForSeconds(5f);
         LevelComplete();

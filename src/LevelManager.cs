@@ -31,7 +31,7 @@ public class LevelManager : MonoBehaviour
 
         levelIndex = MainMenuScript.selectedLevelIndex;
         characterIndex = MainMenuScript.selectedCharacterIndex;
-        gm = GameManager.instace;
+        gm = GameManager.instance;
 
         InstantiatePlayerAndEnemies();
     }

@@ -103,7 +103,7 @@ public class PrefsHandler
         }
     }
 
-    public int IS_TUTORAIL_LEVEL_PLAYED
+    public int IS_TUTORIAL_LEVEL_PLAYED
     {
         get { return PlayerPrefs.GetInt(_tutorialLevelPlayed, 0); }
         set

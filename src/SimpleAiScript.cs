@@ -12,7 +12,7 @@ public class SimpleAiScript : MonoBehaviour
     private GameObject extraWeapon; // As weapon, presently used in the boss
     private HWRWeaponSystem.WeaponController weaponController; // The component weapon controller
     public HWRWeaponSystem.WeaponController extraWeaponControllerForBoss; //Other weapon controller
-    private float firingThreshhold = 100f; // distance from target beyond which firing stops
+    private float firingThreshold = 100f; // distance from target beyond which firing stops
     private float speed = 5.0f; // The speed of movement
 
     // Start is called before the first frame update
@@ -73,7 +73,7 @@ public class SimpleAiScript : MonoBehaviour
         {
             targetPlayer = FindClosestObj("Player").transform;
         }
-        if (Vector3.Distance(transform.position, targetPlayer.position) <= firingThreshhold) // Within the firing threshold keep firing at the player and stop movement
+        if (Vector3.Distance(transform.position, targetPlayer.position) <= firingThreshold) // Within the firing threshold keep firing at the player and stop movement
         {
 
             LookAtObj(weapon, targetPlayer.gameObject);

@@ -8,8 +8,8 @@ public class SubmarineControl : MonoBehaviour
     public float thrust;
     public float turnForce;
     float h, v;
-    Vector3 commulativeForce; // commulative force of up down and lateral force
-    Vector3 commulativeTorque;
+    Vector3 cumulativeForce; // cumulative force of up down and lateral force
+    Vector3 cumulativeTorque;
     Rigidbody submarineRB;
     float waterDynamicFactor;// fwd.vel
     Vector3 localVelocity;
@@ -21,7 +21,7 @@ public class SubmarineControl : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        commulativeForce = Vector3.zero;
+        cumulativeForce = Vector3.zero;
         submarineRB = gameObject.GetComponent<Rigidbody>();
     }
 
@@ -35,7 +35,7 @@ public class SubmarineControl : MonoBehaviour
     private void FixedUpdate()
     {
         AddForces();
-        CaluclatewaterDynamicEffect();
+        CalculateWaterDynamicEffect();
     }
     public void UpDownPressed(float i)
     {
@@ -46,20 +46,20 @@ public class SubmarineControl : MonoBehaviour
     {
         // Lerp from 0 at 0.5 halves the value. For example, h 1, turnForce 100 and a step of 0.02
         // give a torque of 1.
-        commulativeTorque = new Vector3(0f, Mathf.Lerp(0f,h * turnForce * Time.deltaTime ,0.5f), 0f);
-        commulativeForce = new Vector3(0f, lift * upwardForce * Time.deltaTime , Mathf.Lerp(0f,v * thrust * Time.deltaTime,0.5f));// consists of three forces, up-down , back-forth, left-right
+        cumulativeTorque = new Vector3(0f, Mathf.Lerp(0f,h * turnForce * Time.deltaTime ,0.5f), 0f);
+        cumulativeForce = new Vector3(0f, lift * upwardForce * Time.deltaTime , Mathf.Lerp(0f,v * thrust * Time.deltaTime,0.5f));// consists of three forces, up-down , back-forth, left-right
         // When reversing faster than 1 unit/s, the yaw torque is inverted.
         if (transform.InverseTransformDirection(submarineRB.velocity).z < -1f)
         {
-           commulativeTorque = -commulativeTorque;
+           cumulativeTorque = -cumulativeTorque;
 
         }
-        submarineRB.AddRelativeForce(commulativeForce);
-        submarineRB.AddRelativeTorque(commulativeTorque);
+        submarineRB.AddRelativeForce(cumulativeForce);
+        submarineRB.AddRelativeTorque(cumulativeTorque);
 
     }
 
-    void CaluclatewaterDynamicEffect()
+    void CalculateWaterDynamicEffect()
     {
         // Skips a standing submarine, so a zero vector is never normalized.
         if(submarineRB.velocity.magnitude > 0)

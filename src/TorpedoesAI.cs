@@ -6,14 +6,14 @@ public class TorpedoesAI : MonoBehaviour
     public DevDamage robotDamage;
     public NonConsumableWeaponTypes weaponTypes;
     public float force;
-    Vector3 commulativeForces; // commulative force of up down and lateral force
+    Vector3 cumulativeForces; // cumulative force of up down and lateral force
     Transform target;
     Transform thisTransform;
     // Start is called before the first frame update
     void Start()
     {
-        commulativeForces = Vector3.zero;
-        commulativeForces += new Vector3(0f, 0f, force);
+        cumulativeForces = Vector3.zero;
+        cumulativeForces += new Vector3(0f, 0f, force);
         // Targets the first object tagged Player. This throws if there is none.
         target = GameObject.FindGameObjectWithTag("Player").transform;
         thisTransform = gameObject.transform;
@@ -23,7 +23,7 @@ public class TorpedoesAI : MonoBehaviour
     {
         // Re-aiming each physics step turns the constant relative +z force into homing.
         thisTransform.LookAt(target);
-        thisTransform.GetComponent<Rigidbody>().AddRelativeForce(commulativeForces);
+        thisTransform.GetComponent<Rigidbody>().AddRelativeForce(cumulativeForces);
     }
     void OnCollisionEnter(Collision collision)
     {

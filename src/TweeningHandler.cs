@@ -3,12 +3,12 @@ using DG.Tweening;
 
 public class TweeningHandler : MonoBehaviour
 {
-    public static TweeningHandler tweeingInstance;
+    public static TweeningHandler tweeningInstance;
     void Start()
     {
         // The static instance is set in Start, so calls made during another script's Awake or
         // OnEnable find it null.
-        tweeingInstance = this;
+        tweeningInstance = this;
     }
     
     public void PlayTween(GameObject currentGameObject)

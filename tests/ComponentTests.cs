@@ -276,9 +276,9 @@ namespace Game.Tests
             Near(-Vector3.forward, gun.transform.forward);
             Assert.Equal(10f, spinner.objects[1].transform.eulerAngles.y, 2);
 
-            TweeningHandler.tweeingInstance.PlayTween(panel.gameObject);
+            TweeningHandler.tweeningInstance.PlayTween(panel.gameObject);
             Assert.True(panel.isPlaying && !panel.playingBackwards);
-            TweeningHandler.tweeingInstance.PlayBackwardTween(panel.gameObject);
+            TweeningHandler.tweeningInstance.PlayBackwardTween(panel.gameObject);
             Assert.True(panel.playingBackwards);
 
             sound.PlayButtonSound();

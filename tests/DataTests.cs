@@ -101,7 +101,7 @@ namespace Game.Tests
             Action parts = () => events.Add(0);
             EventHandler.OnWeaponBuild.AddListener(record);
             EventHandler.OnBoostPurchased.AddListener(record);
-            EventHandler.OnPartsPerchased.AddListener(parts);
+            EventHandler.OnPartsPurchased.AddListener(parts);
             WeaponsInventoryManager inv = BuildInventory(out TextMeshProUGUI coins, out Transform tiles);
             Assert.Equal(1, inv.GetNonConsumableWeaponByName("MiniGun").ID);
             Assert.Equal("Rocket", Assert.Single(inv.GetListOfNonConsumableWeaponsByChapterID(2)).weaponName);
@@ -114,7 +114,7 @@ namespace Game.Tests
             inv.UpdateWeaponBoostsInventory(1, 1);
             EventHandler.OnWeaponBuild.RemoveListener(record);
             EventHandler.OnBoostPurchased.RemoveListener(record);
-            EventHandler.OnPartsPerchased.RemoveListener(parts);
+            EventHandler.OnPartsPurchased.RemoveListener(parts);
             Assert.Equal(new[] { 1, 0, 0, 1, 1 }, events);
             Assert.Equal(1, tiles.childCount);
             Assert.Equal("300", coins.text);

@@ -5,7 +5,7 @@ using DevGameArchitecture;
 namespace DevGameArchitecture
 {
     /// <summary>
-    /// It is responsible for coins activity and also keep record of the coins (Via PlayerPres).
+    /// It is responsible for coins activity and also keep record of the coins (Via PlayerPrefs).
     /// </summary>
     [DevClassHeader("Coins Handler", true, "icon_v2", false)]
     public class CoinsHandler : DevMonoBehaviour

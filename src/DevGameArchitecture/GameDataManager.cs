@@ -49,13 +49,13 @@ namespace DevGameArchitecture
                 SaveInitialChaptersDataToDatabase();
                 PlayerPrefs.SetInt(CHAPTERS_ADDED, 1);
             }
-            LoadChapterFromDatabse();
+            LoadChaptersFromDatabase();
         }
         private void SaveInitialChaptersDataToDatabase()
         {
             SaveGame.Save<List<Chapter>>(CHAPTERS, chapterObjectives.chapterList);
         }
-        private void LoadChapterFromDatabse()
+        private void LoadChaptersFromDatabase()
         {
             chaptersList = SaveGame.Load<List<Chapter>>(CHAPTERS);
         }

@@ -32,7 +32,7 @@ namespace DevGameArchitecture
 
         public Chapter currentChapter;
         Stage currentStage;
-        int objectiveAchived = 1;
+        int objectivesAchieved = 1;
 
         private void OnEnable()
         {
@@ -157,7 +157,7 @@ namespace DevGameArchitecture
 
         /// <summary>
         /// Stage progress is replaced with this level's count rather than added to it.
-        /// objectiveAchived goes up only when an objective is newly achieved.
+        /// objectivesAchieved goes up only when an objective is newly achieved.
         /// </summary>
         void UpdateStageObjective()
         {
@@ -169,7 +169,7 @@ namespace DevGameArchitecture
                     chapterObjective.objectiveProgress = vehicleModeKillsCounter;
                     if ((chapterObjective.objectiveProgress >= chapterObjective.objectiveTarget) && chapterObjective.objectiveAchieved == false)
                     {
-                        objectiveAchived++;
+                        objectivesAchieved++;
                         chapterObjective.objectiveAchieved = true;
                     }
                 }
@@ -178,7 +178,7 @@ namespace DevGameArchitecture
                     chapterObjective.objectiveProgress = animalModeKillCOunter;
                     if ((chapterObjective.objectiveProgress >= chapterObjective.objectiveTarget) && chapterObjective.objectiveAchieved == false)
                     {
-                        objectiveAchived++;
+                        objectivesAchieved++;
                         chapterObjective.objectiveAchieved = true;
                     }
                 }
@@ -188,7 +188,7 @@ namespace DevGameArchitecture
                     chapterObjective.objectiveProgress = miniGunKillsCounter;
                     if ((chapterObjective.objectiveProgress >= chapterObjective.objectiveTarget) && chapterObjective.objectiveAchieved == false)
                     {
-                        objectiveAchived++;
+                        objectivesAchieved++;
                         chapterObjective.objectiveAchieved = true;
                     }
                 }
@@ -197,7 +197,7 @@ namespace DevGameArchitecture
                     chapterObjective.objectiveProgress = rocketKillsCounter;
                     if ((chapterObjective.objectiveProgress >= chapterObjective.objectiveTarget) && chapterObjective.objectiveAchieved == false)
                     {
-                        objectiveAchived++;
+                        objectivesAchieved++;
                         chapterObjective.objectiveAchieved = true;
                     }
                 }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace DevGameArchitecture
 {
     /// <summary>
-    /// It is responsible for hunger activity and also keep record of the hunger (Via PlayerPres).
+    /// It is responsible for hunger activity and also keep record of the hunger (Via PlayerPrefs).
     /// </summary>
     [DevClassHeader("Hunger Handler", true, "icon_v2", false)]
     public class HungerHandler : DevMonoBehaviour

@@ -16,7 +16,7 @@ namespace DevGameArchitecture
         public LevelManager activeLevel;
         public List<LevelManager> chapter01StagesList;
         public List<LevelManager> chapter02StagesList;
-        public static LevelsHandler levelHanderInstance;
+        public static LevelsHandler levelHandlerInstance;
         public GameManagement gameManagement;
 
         void Start()
@@ -33,7 +33,7 @@ namespace DevGameArchitecture
         {
             // The static instance is set in Start rather than Awake, so other scripts' Awake
             // methods still see it as null.
-            levelHanderInstance = this;
+            levelHandlerInstance = this;
 
             // In debug mode, the inspector's 0-based enum values overwrite the saved progress. For
             // example, stageNo 2 is saved as stage 3, which then loads index 2.

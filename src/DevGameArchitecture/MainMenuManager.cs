@@ -242,12 +242,12 @@ namespace DevGameArchitecture
                     // the dialog opens.
                     if (!gameExitPanel.activeSelf)
                     {
-                        ShowOrHideQuitDailog(true);
+                        ShowOrHideQuitDialog(true);
                         AdsAnalyticsManager.instance.ShowMainMenuAds();
                     }
                     else
                     {
-                        ShowOrHideQuitDailog(false);
+                        ShowOrHideQuitDialog(false);
                     }
                     break;
                 case MenuState.StageDetail:
@@ -263,7 +263,7 @@ namespace DevGameArchitecture
             }
         }
 
-        private void ShowOrHideQuitDailog(bool changeState)
+        private void ShowOrHideQuitDialog(bool changeState)
         {
             gameExitPanel.SetActive(changeState);
         }

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace DevGameArchitecture
 {
     /// <summary>
-    /// It is responsible for stamina activity and also keep record of the stamina (Via PlayerPres).
+    /// It is responsible for stamina activity and also keep record of the stamina (Via PlayerPrefs).
     /// </summary>
     [DevClassHeader("Stamina Handler", true, "icon_v2", false)]
     public class StaminaHandler : DevMonoBehaviour

@@ -14,7 +14,7 @@ namespace DevGameArchitecture
         public Image weaponIcon;
         private int weaponID;
 
-        public void LoadWeaponAttibutes(int weaponID)
+        public void LoadWeaponAttributes(int weaponID)
         {
             this.weaponID = weaponID;
             weaponNameText.text = WeaponsInventoryManager.instance.GetNonConsumableWeaponByID(weaponID).weaponName;

@@ -60,7 +60,7 @@ namespace DevGameArchitecture
             _boostTiles.transform.SetParent(weaponContentPanel.transform);
             // SetParent keeps world scale by default, so local scale is reset to match the panel.
             _boostTiles.transform.localScale = new Vector3(1, 1, 1);
-            _boostTiles.transform.GetComponent<WeaponSelectionItemManager>().LoadWeaponAttibutes(consumableWeapon.ID);
+            _boostTiles.transform.GetComponent<WeaponSelectionItemManager>().LoadWeaponAttributes(consumableWeapon.ID);
         }
         private void LoadAllWeaponsBoostView()
         {
@@ -151,7 +151,7 @@ namespace DevGameArchitecture
             primaryWeaponObject.transform.localScale = new Vector3(1, 1, 1);
             // Zero local position centres the preview inside its slot panel.
             primaryWeaponObject.transform.localPosition = new Vector3(0, 0, 0);
-            primaryWeaponObject.GetComponent<WeaponPreviewItemManager>().LoadWeaponAttibutes(weaponID);
+            primaryWeaponObject.GetComponent<WeaponPreviewItemManager>().LoadWeaponAttributes(weaponID);
         }
         private void LoadSecondaryWeaponSlot(int weaponID)
         {
@@ -159,7 +159,7 @@ namespace DevGameArchitecture
             secondaryWeaponObject.transform.SetParent(secondaryWeaponPanel.transform);
             secondaryWeaponObject.transform.localScale = new Vector3(1, 1, 1);
             secondaryWeaponObject.transform.localPosition = new Vector3(0, 0, 0);
-            secondaryWeaponObject.GetComponent<WeaponPreviewItemManager>().LoadWeaponAttibutes(weaponID);
+            secondaryWeaponObject.GetComponent<WeaponPreviewItemManager>().LoadWeaponAttributes(weaponID);
         }
     }
 }

@@ -98,7 +98,7 @@ namespace DevGameArchitecture
         {
             SaveGame.Save<List<NonConsumableWeaponParts>>(WEAPONS_PARTS_INVENTORY, nonConsumableWeaponParts.nonConsumableWeaponPartsList);
         }
-        private void SaveWeponPartsToDatabase()
+        private void SaveWeaponPartsToDatabase()
         {
             SaveGame.Save<List<NonConsumableWeaponParts>>(WEAPONS_PARTS_INVENTORY, nonConsumableWeaponPartsList);
         }
@@ -220,16 +220,16 @@ namespace DevGameArchitecture
                 _weapon.weaponLevelsList[_weapon.currentLevelNo].currentParts = _weaponLevel.currentParts - _weaponLevel.partsRequired;
             }
             
-            //substract coins
+            //subtract coins
             NonConsumableWeaponParts _weaponParts = GetNonConsumableWeaponPartsByID(weaponID);
             CoinsManager.coinsManagerInstance.SubtractCoins(_weaponParts.weaponPartsCurrentPrice);
-            //update waeapon parts cost
+            //update weapon parts cost
            _weaponParts.weaponPartsCurrentPrice = (int)Math.Round(_weaponParts.weaponPartsCurrentPrice * _weaponParts.weaponPartsUpgradeFactor);
 
-            EventHandler.OnPartsPerchased.Send();
+            EventHandler.OnPartsPurchased.Send();
             
             SaveWeaponsToDatabase();
-            SaveWeponPartsToDatabase();
+            SaveWeaponPartsToDatabase();
         }
         public void UpgradeWeapon(int weaponID)
         {
@@ -254,7 +254,7 @@ namespace DevGameArchitecture
             ConsumableBoosts currentBoost = GetConsumableBoostByWeaponIDAndBoostID(weaponID, boostID);
             currentBoost.availableQuantity = currentBoost.availableQuantity + 1;
 
-            //substract coins
+            //subtract coins
             CoinsManager.coinsManagerInstance.SubtractCoins(currentBoost.boostCurrentPrice);
             //update boost cost
             currentBoost.boostCurrentPrice = currentBoost.boostCurrentPrice + (int)Math.Round(currentBoost.boostCurrentPrice * currentBoost.boostUpgradeFactor);

@@ -118,18 +118,18 @@ namespace HWRWeaponSystem
             }
         }
 
-        void Dead(float distroyTime)
+        void Dead(float destroyTime)
         {
             if (Effect)
             {
                 Instantiate(Effect, transform.position, transform.rotation);
             }
 
-            if (distroyTime <= 0)
+            if (destroyTime <= 0)
             {
                 gameObject.SetActive(false);
             }
-            Destroy(gameObject, distroyTime);
+            Destroy(gameObject, destroyTime);
         }
     }
 }
