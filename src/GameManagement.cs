@@ -14,7 +14,7 @@ public class GameManagement : MonoBehaviour
     public GameObject SideCanvas;
     public GameObject cam;
     public GameObject[] characters;
-    private int isCommited;
+    private int committedPlayer;
 
     public GameObject[] playersImages;
     private int currentPlayer;
@@ -33,7 +33,7 @@ public class GameManagement : MonoBehaviour
     {
         currentPlayer = PlayerPrefs.GetInt("currentPlayer", 0);
         // Starts committed to the saved choice, so saving without Commit keeps it.
-        isCommited = currentPlayer;
+        committedPlayer = currentPlayer;
 
         // Menu only: show just the saved character's image and slide the camera along x to that
         // character.
@@ -113,11 +113,11 @@ public class GameManagement : MonoBehaviour
     /// </summary>
     public void Commit()
     {
-        isCommited = currentPlayer;
+        committedPlayer = currentPlayer;
     }
 
     public void SaveCurrentPlayer()
     {
-        PlayerPrefs.SetInt("currentPlayer", isCommited);
+        PlayerPrefs.SetInt("currentPlayer", committedPlayer);
     }
 }

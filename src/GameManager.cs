@@ -42,7 +42,7 @@ public class GameManager : MonoBehaviour
     /// Static, but Start resets it, so the pause interstitial shows only on the first pause of each
     /// level load.
     /// </summary>
-    private static bool showAdonPause = false;
+    private static bool adShownOnPause = false;
 
     private int enemiesDiedCounter = 0;
     private int rateUsDialogCount = 0;
@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
     {
         // A previous scene may have been left frozen at time scale 0 by a dialog.
         Time.timeScale = 1f;
-        showAdonPause = false;
+        adShownOnPause = false;
         GameAnalytics.NewDesignEvent("UI_Navigation:Gameplay_Screen:Level_Started:" + MainMenuScript.selectedLevelIndex);
         tps = levelManager.playerTransfrom.GetComponent<vThirdPersonController>();
         levelTime = levelManager.levelInfo[MainMenuScript.selectedLevelIndex].levelTime;
@@ -182,10 +182,10 @@ public class GameManager : MonoBehaviour
     public void PauseButtonClick()
     {
         Time.timeScale = 0f;
-        if (!showAdonPause)
+        if (!adShownOnPause)
         {
             ShowAD();
-            showAdonPause = true;
+            adShownOnPause = true;
         }
         pauseDialog.SetActive(true);
     }

@@ -44,10 +44,10 @@ public class LevelManager : MonoBehaviour
         {
 
             // Each attacker starts on a random waypoint, and several may share one.
-            int waypointChildCount = UnityEngine.Random.Range(0, levelWayPointAndSpawnPoints[randomIndex].waypointParent.transform.childCount);
-            GameObject t = Instantiate(levelInfo[levelIndex].aiAttackers[i].gameObject, levelWayPointAndSpawnPoints[randomIndex].waypointParent.transform.GetChild(waypointChildCount).position, levelWayPointAndSpawnPoints[randomIndex].waypointParent.transform.GetChild(waypointChildCount).rotation);
-            Debug.Log(t.name);
-            gm.offscreen.AddIndicator(t.transform, 0);
+            int waypointIndex = UnityEngine.Random.Range(0, levelWayPointAndSpawnPoints[randomIndex].waypointParent.transform.childCount);
+            GameObject attacker = Instantiate(levelInfo[levelIndex].aiAttackers[i].gameObject, levelWayPointAndSpawnPoints[randomIndex].waypointParent.transform.GetChild(waypointIndex).position, levelWayPointAndSpawnPoints[randomIndex].waypointParent.transform.GetChild(waypointIndex).rotation);
+            Debug.Log(attacker.name);
+            gm.offscreen.AddIndicator(attacker.transform, 0);
 
 
             // Takes the camera of the chosen set, replacing the inspector value.
@@ -57,7 +57,7 @@ public class LevelManager : MonoBehaviour
             // Every attacker gets all waypoints of the set, in child order.
             for (int j = 0; j < levelWayPointAndSpawnPoints[randomIndex].waypointParent.transform.childCount; j++)
             {
-                t.GetComponent<AiScript>().wayPoint.Add(levelWayPointAndSpawnPoints[randomIndex].waypointParent.transform.GetChild(j));
+                attacker.GetComponent<AiScript>().wayPoint.Add(levelWayPointAndSpawnPoints[randomIndex].waypointParent.transform.GetChild(j));
             }
         }
 

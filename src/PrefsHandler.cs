@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class PrefsHandler
 {
-    private static PrefsHandler _dataManager;
+    private static PrefsHandler _instance;
     private string _currentLevelNoPrefKey = "CurrentLevelNo";
     private string _currentPlayerIndexPrefKey = "CurrentPlayerIndex";
     private string _levelsUnlockedPrefKey = "UnlockLevelsCount";
@@ -21,12 +21,12 @@ public class PrefsHandler
     public string _currentPlayingStage="PlayingStage";
     public static PrefsHandler GetInstance()
     {
-        if (_dataManager == null)
+        if (_instance == null)
         {
-            _dataManager = new PrefsHandler();
+            _instance = new PrefsHandler();
         }
 
-        return _dataManager;
+        return _instance;
     }
 
     /// <summary>

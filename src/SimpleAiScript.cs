@@ -50,16 +50,16 @@ public class SimpleAiScript : MonoBehaviour
         // The angle is measured from the player's facing to this enemy. At 30 degrees or less, the
         // enemy is in front of the player.
         Vector3 heading = transform.position - targetPlayer.transform.position;
-        float dot = Vector3.Angle(heading, targetPlayer.transform.forward);
+        float angle = Vector3.Angle(heading, targetPlayer.transform.forward);
         
         // The isLocked flag is shared on the player, so only one enemy holds the lock at a time.
-        if ((dot <= 30.0f) && !targetPlayer.GetComponent<PlayerMethods>().isLocked)
+        if ((angle <= 30.0f) && !targetPlayer.GetComponent<PlayerMethods>().isLocked)
         {
             iAmLocked = true;
             targetPlayer.GetComponent<PlayerMethods>().isLocked = true;
             targetPlayer.GetComponent<PlayerMethods>().SetMeAsEnemy(gameObject);
         }
-        else if(iAmLocked && dot > 30.0f)
+        else if(iAmLocked && angle > 30.0f)
         {
             iAmLocked = false;
             targetPlayer.GetComponent<PlayerMethods>().removeMeAsEnemy();

@@ -76,11 +76,11 @@ namespace DevGameArchitecture
         //Update chapter
         public void UpdateChapterByID(int cID, Chapter updatedChapter) {
             Chapter currentChapter = GetChapterByID(cID);
-            int sortIndex = chaptersList.IndexOf(currentChapter);
+            int chapterIndex = chaptersList.IndexOf(currentChapter);
 
-            if (sortIndex != -1)
+            if (chapterIndex != -1)
             {
-                chaptersList[sortIndex] = updatedChapter;  // Than just replace the old object
+                chaptersList[chapterIndex] = updatedChapter;  // Then just replace the old object
             }
         }
 

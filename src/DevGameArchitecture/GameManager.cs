@@ -49,7 +49,7 @@ namespace DevGameArchitecture
             currentChapter = GameDataManager.instance.GetChapterByID(PrefsHandler.GetInstance().CURRENT_PLAYING_CHAPTER);
             // Stage IDs are matched by value here, but CheckObjectiveAchievement later uses the
             // stage ID as a list index, so position i must hold stage ID i+1.
-            currentStage = currentChapter.chapterStages.Where(chapter => chapter.stageID == PrefsHandler.GetInstance().CURRENT_PLAYING_STAGE).FirstOrDefault();  //Searching for current stage by ID saved in Shared Prefs
+            currentStage = currentChapter.chapterStages.Where(stage => stage.stageID == PrefsHandler.GetInstance().CURRENT_PLAYING_STAGE).FirstOrDefault();  //Searching for current stage by ID saved in Shared Prefs
         }
 
         private void OnDisable()
@@ -588,10 +588,10 @@ namespace DevGameArchitecture
                 prevChapterButton.gameObject.SetActive(false);
                 nextChapterButton.gameObject.SetActive(true);
             }
-            PlayChapter01Tweens();
+            ShowChapterPanel();
             LoadChaptersData();
         }
-        void PlayChapter01Tweens()
+        void ShowChapterPanel()
         {
             // Only chapters 1 and 2 have panels. Any other ID leaves both panels as they were.
             if (currentChapterID == 1)

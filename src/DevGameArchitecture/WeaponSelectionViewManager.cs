@@ -36,7 +36,7 @@ namespace DevGameArchitecture
             MakeSingleton();
             // Reads WeaponsInventoryManager.instance and its loaded list. That manager fills both
             // in its own Awake, so its Awake must run before this one.
-            LoadAllWeaponsBoostView();
+            LoadAllWeaponsView();
         }
         private void MakeSingleton()
         {
@@ -53,16 +53,16 @@ namespace DevGameArchitecture
         /// Called at startup and again from BuildWeapon, so a weapon built later gets its tile
         /// without rebuilding the view.
         /// </summary>
-        public void PopulateWeaponSelectionView(NonConsumableWeapon consumableWeapon)
+        public void PopulateWeaponSelectionView(NonConsumableWeapon nonConsumableWeapon)
         {
-            GameObject _boostTiles;
-            _boostTiles = Instantiate(weaponSelectionItem);
-            _boostTiles.transform.SetParent(weaponContentPanel.transform);
+            GameObject weaponTile;
+            weaponTile = Instantiate(weaponSelectionItem);
+            weaponTile.transform.SetParent(weaponContentPanel.transform);
             // SetParent keeps world scale by default, so local scale is reset to match the panel.
-            _boostTiles.transform.localScale = new Vector3(1, 1, 1);
-            _boostTiles.transform.GetComponent<WeaponSelectionItemManager>().LoadWeaponAttributes(consumableWeapon.ID);
+            weaponTile.transform.localScale = new Vector3(1, 1, 1);
+            weaponTile.transform.GetComponent<WeaponSelectionItemManager>().LoadWeaponAttributes(nonConsumableWeapon.ID);
         }
-        private void LoadAllWeaponsBoostView()
+        private void LoadAllWeaponsView()
         {
             //load all to view
             foreach (NonConsumableWeapon weapon in WeaponsInventoryManager.instance.nonConsumableWeaponsList)

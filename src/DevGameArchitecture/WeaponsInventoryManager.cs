@@ -128,7 +128,7 @@ namespace DevGameArchitecture
         ///</Summary>
         public NonConsumableWeaponParts GetNonConsumableWeaponPartsByID(int weaponID)
         {
-            return nonConsumableWeaponPartsList.Where(weapon => weapon.ID == weaponID).FirstOrDefault();
+            return nonConsumableWeaponPartsList.Where(weaponParts => weaponParts.ID == weaponID).FirstOrDefault();
         }
         ///<Summary>
         /// Get ConsumableBoosts Object by ID
