@@ -93,7 +93,7 @@ public class AiScript : MonoBehaviour
 
     bool CheckPlayerInRange()
     {
-        isPlayerInRange = Vector3.Distance(transform.position, playerTransform.position) < range ? true : false;
+        isPlayerInRange = Vector3.Distance(transform.position, playerTransform.position) < range;
         return isPlayerInRange;
     }
 }

@@ -52,8 +52,7 @@ public class AndroidPermissionsUsage
 
 		// Only the write permission decides whether a request is made; the read permission is
 		// requested alongside it but never checked on its own.
-		bool res = AndroidPermissionsManager.IsPermissionGranted(WRITE_STORAGE_PERMISSION);
-		return res;
+		return AndroidPermissionsManager.IsPermissionGranted(WRITE_STORAGE_PERMISSION);
 	}
 
 	/// <summary>

@@ -45,7 +45,7 @@ public class EnemyAI : MonoBehaviour
         snakeAnim.SetBool("Idle", false);
         agent = GetComponent<NavMeshAgent>();
         firingStartThresholdDistance = 200;
-        weapon = transform.GetComponentInChildren(typeof(WeaponController)).GetComponent<WeaponController>();
+        weapon = GetComponentInChildren<WeaponController>();
         Move();
     }
 

@@ -109,7 +109,7 @@ public class GameManager : MonoBehaviour
     void Update()
     {
 
-        isPlayerDead = tps.currentHealth < 5f ? true : false;
+        isPlayerDead = tps.currentHealth < 5f;
         // Health at or below 5 counts as a failure, once: not again while a failure dialog is open.
         if (tps.currentHealth <= 5f && !levelFailed.activeSelf && !reveiveDialog.activeSelf)
         {

@@ -60,7 +60,7 @@ public class PlayerMethods : MonoBehaviour
         isLocked = false;
         foreach (GameObject toLook in guns)
         {
-            toLook.transform.localRotation = Quaternion.Euler(Vector3.zero);
+            toLook.transform.localRotation = Quaternion.identity;
         }
     }
 

@@ -45,7 +45,7 @@ public class RobotDogController : MonoBehaviour
         {
             anim.CrossFade("Run");
 
-            move = new Vector3(0, 0, 1);
+            move = Vector3.forward;
             move = transform.TransformDirection(move);
             controller.Move(move * Time.deltaTime * speed * verticalValue);
         }
@@ -55,7 +55,7 @@ public class RobotDogController : MonoBehaviour
         {
             anim.CrossFade("Back");
          
-            move = new Vector3(0, 0, 1);
+            move = Vector3.forward;
             move = transform.TransformDirection(move);
             // verticalValue is negative here, so this moves backwards; speed 8 at full stick backs
             // up at 2 units per second.
@@ -99,7 +99,7 @@ public class RobotDogController : MonoBehaviour
 
         // Lerp from zero only scales the vector: with verticalVelocity -10 and deltaTime 0.02, the
         // dog drops 0.03 units this frame.
-        move = Vector3.Lerp(new Vector3(0,0,0), new Vector3(0, verticalVelocity, 0), Time.deltaTime * 0.15f);
+        move = Vector3.Lerp(Vector3.zero, new Vector3(0, verticalVelocity, 0), Time.deltaTime * 0.15f);
         controller.Move(move);
     }
 }

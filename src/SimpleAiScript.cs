@@ -20,7 +20,7 @@ public class SimpleAiScript : MonoBehaviour
     {
         iAmLocked = false;
         // Needs a WeaponController on this object or a child.
-        weaponController = transform.GetComponentInChildren(typeof(HWRWeaponSystem.WeaponController)).GetComponent<HWRWeaponSystem.WeaponController>();
+        weaponController = GetComponentInChildren<HWRWeaponSystem.WeaponController>();
         // FindClosestObj returns null when nothing carries the tag, so these lines throw unless
         // the scene has a WayPoint, a Player and a TargetBuilding with at least one child.
         targetWayPoint = FindClosestObj("WayPoint").transform;

@@ -12,7 +12,7 @@ public class RotateObjects : MonoBehaviour
     {
         foreach (GameObject toRotate in objects){
             // One degree about the local y axis per frame, so spin speed depends on frame rate.
-            toRotate.transform.Rotate(new Vector3(0,1,0));
+            toRotate.transform.Rotate(Vector3.up);
         }
     }
 }

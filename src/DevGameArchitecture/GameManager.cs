@@ -3,7 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using DRAVOLIN.CutScene;
 using System.Linq;
-using System;
 using DevGameArchitecture;
 using UnityEngine.UI;
 
@@ -501,7 +500,7 @@ namespace DevGameArchitecture
             }
             // The bar fills to progress divided by target over 0.5 seconds, for example 30 / 50
             // gives 0.6.
-            chapterObjective1ProgressBar.DOFillAmount((float)(Convert.ToDouble(currentChapter.chapterObjectives[0].objectiveProgress) / (float)(currentChapter.chapterObjectives[0].objectiveTarget)), 0.5f);
+            chapterObjective1ProgressBar.DOFillAmount((float)currentChapter.chapterObjectives[0].objectiveProgress / currentChapter.chapterObjectives[0].objectiveTarget, 0.5f);
         }
         void LoadObjective2Data()
         {
@@ -516,11 +515,11 @@ namespace DevGameArchitecture
             {
                 chapterObjective2ProgressText.enabled = false;
             }
-            chapterObjective2ProgressBar.DOFillAmount((float)(Convert.ToDouble(currentChapter.chapterObjectives[1].objectiveProgress) / (float)(currentChapter.chapterObjectives[1].objectiveTarget)), 0.5f);
+            chapterObjective2ProgressBar.DOFillAmount((float)currentChapter.chapterObjectives[1].objectiveProgress / currentChapter.chapterObjectives[1].objectiveTarget, 0.5f);
         }
         void LoadObjective3Data()
         {
-            chapterObjective3HeadingText.text = currentChapter.chapterObjectives[2].objectiveName; ;
+            chapterObjective3HeadingText.text = currentChapter.chapterObjectives[2].objectiveName;
 
             if (currentChapter.chapterObjectives[2].objectiveProgress < currentChapter.chapterObjectives[2].objectiveTarget)
             {
@@ -531,7 +530,7 @@ namespace DevGameArchitecture
             {
                 chapterObjective3ProgressText.enabled = false;
             }
-            chapterObjective3ProgressBar.DOFillAmount((float)(Convert.ToDouble(currentChapter.chapterObjectives[2].objectiveProgress) / (float)(currentChapter.chapterObjectives[2].objectiveTarget)), 0.5f);
+            chapterObjective3ProgressBar.DOFillAmount((float)currentChapter.chapterObjectives[2].objectiveProgress / currentChapter.chapterObjectives[2].objectiveTarget, 0.5f);
 
         }
         /// <summary>

@@ -27,7 +27,7 @@ namespace DevGameArchitecture
 
         private void Awake()
         {
-            gameManagement = base.GetComponent<GameManagement>();
+            gameManagement = GetComponent<GameManagement>();
             // timeScale is global and carries over from the previous scene, so it is reset on menu
             // load.
             Time.timeScale = 1;

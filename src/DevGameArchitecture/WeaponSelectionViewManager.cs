@@ -55,11 +55,10 @@ namespace DevGameArchitecture
         /// </summary>
         public void PopulateWeaponSelectionView(NonConsumableWeapon nonConsumableWeapon)
         {
-            GameObject weaponTile;
-            weaponTile = Instantiate(weaponSelectionItem);
+            GameObject weaponTile = Instantiate(weaponSelectionItem);
             weaponTile.transform.SetParent(weaponContentPanel.transform);
             // SetParent keeps world scale by default, so local scale is reset to match the panel.
-            weaponTile.transform.localScale = new Vector3(1, 1, 1);
+            weaponTile.transform.localScale = Vector3.one;
             weaponTile.transform.GetComponent<WeaponSelectionItemManager>().LoadWeaponAttributes(nonConsumableWeapon.ID);
         }
         private void LoadAllWeaponsView()
@@ -89,8 +88,7 @@ namespace DevGameArchitecture
                 }
                 else
                 {
-                    WeaponSelectionItemManager myScript = secondaryWeaponObject.GetComponent<WeaponSelectionItemManager>();
-                    int secondaryWeaponID = myScript.GetWeaponID();
+                    int secondaryWeaponID = secondaryWeaponObject.GetComponent<WeaponSelectionItemManager>().GetWeaponID();
                     if (secondaryWeaponID == weaponID)
                     {
                         // Unity's == treats a destroyed object as null, so the next call sees this
@@ -105,8 +103,7 @@ namespace DevGameArchitecture
             }
             else
             {
-                WeaponSelectionItemManager myScript = primaryWeaponObject.GetComponent<WeaponSelectionItemManager>();
-                int primaryWeaponID = myScript.GetWeaponID();
+                int primaryWeaponID = primaryWeaponObject.GetComponent<WeaponSelectionItemManager>().GetWeaponID();
 
                 if (primaryWeaponID == weaponID)
                 {
@@ -122,8 +119,7 @@ namespace DevGameArchitecture
                 }
                 else
                 {
-                    WeaponSelectionItemManager myScript2 = secondaryWeaponObject.GetComponent<WeaponSelectionItemManager>();
-                    int secondaryWeaponID = myScript2.GetWeaponID();
+                    int secondaryWeaponID = secondaryWeaponObject.GetComponent<WeaponSelectionItemManager>().GetWeaponID();
                     if (secondaryWeaponID == weaponID)
                     {
                         Destroy(secondaryWeaponObject);
@@ -148,17 +144,17 @@ namespace DevGameArchitecture
         {
             primaryWeaponObject = Instantiate(weaponPreviewItem);
             primaryWeaponObject.transform.SetParent(primaryWeaponPanel.transform);
-            primaryWeaponObject.transform.localScale = new Vector3(1, 1, 1);
+            primaryWeaponObject.transform.localScale = Vector3.one;
             // Zero local position centres the preview inside its slot panel.
-            primaryWeaponObject.transform.localPosition = new Vector3(0, 0, 0);
+            primaryWeaponObject.transform.localPosition = Vector3.zero;
             primaryWeaponObject.GetComponent<WeaponPreviewItemManager>().LoadWeaponAttributes(weaponID);
         }
         private void LoadSecondaryWeaponSlot(int weaponID)
         {
             secondaryWeaponObject = Instantiate(weaponPreviewItem);
             secondaryWeaponObject.transform.SetParent(secondaryWeaponPanel.transform);
-            secondaryWeaponObject.transform.localScale = new Vector3(1, 1, 1);
-            secondaryWeaponObject.transform.localPosition = new Vector3(0, 0, 0);
+            secondaryWeaponObject.transform.localScale = Vector3.one;
+            secondaryWeaponObject.transform.localPosition = Vector3.zero;
             secondaryWeaponObject.GetComponent<WeaponPreviewItemManager>().LoadWeaponAttributes(weaponID);
         }
     }

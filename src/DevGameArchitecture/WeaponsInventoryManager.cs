@@ -168,22 +168,16 @@ namespace DevGameArchitecture
         ///</Summary>
         public NonConsumableWeaponParts GetRandomNonConsumableWeaponPart()
         {
-            int _c = nonConsumableWeaponPartsList.Count;
             // The int overload of Random.Range excludes the maximum, so the index stays within
             // 0..Count-1. An empty list makes the indexer throw.
-            int _r = UnityEngine.Random.Range(0, _c);
-            NonConsumableWeaponParts _weaponsPart =  nonConsumableWeaponPartsList[_r];
-            return _weaponsPart;
+            return nonConsumableWeaponPartsList[UnityEngine.Random.Range(0, nonConsumableWeaponPartsList.Count)];
         }
         ///<Summary>
         /// Get Random ConsumableBoosts Object from List
         ///</Summary>
         public ConsumableBoosts GetRandomConsumableBoost()
         {
-            int _c = consumeableBoostsList.Count;
-            int _r = UnityEngine.Random.Range(0, _c);
-            ConsumableBoosts _boost = consumeableBoostsList[_r];
-            return _boost;
+            return consumeableBoostsList[UnityEngine.Random.Range(0, consumeableBoostsList.Count)];
         }
         /// <summary>
         /// Expects currentLevelNo of at least 1 on entry. The leftover is taken from the level
