@@ -44,7 +44,6 @@ namespace Game.Tests
             }
         }
 
-        // Job 11
         [Fact]
         public void StoryPanelShowsChaptersStagesAndObjectivesAndOpensAStageWithAnAd()
         {
@@ -88,7 +87,7 @@ namespace Game.Tests
             Assert.Empty(Host.exceptions);
         }
 
-        // Job 11: an objective's count, hidden once reached, must show again for a chapter that has not reached it.
+        // An objective's count, hidden once reached, must show again for a chapter that has not reached it.
         [Fact]
         public void ObjectiveCountShowsAgainOnAChapterThatHasNotReachedIt()
         {
@@ -104,7 +103,6 @@ namespace Game.Tests
             Assert.True(story.chapterObjective1ProgressText.enabled, "chapter 2's \"20 to go\" stays hidden");
         }
 
-        // Job 12
         [Fact]
         public void StagePanelShowsTheSavedStageWithAStarPerObjectiveAndReloadsOnEachOpen()
         {
@@ -132,7 +130,6 @@ namespace Game.Tests
             Assert.Empty(Host.exceptions);
         }
 
-        // Job 13
         [Fact]
         public void MenuOpensOnePanelAtATimeWithAButtonSoundAndLoadsGameplay()
         {
@@ -191,7 +188,7 @@ namespace Game.Tests
             Assert.Empty(Host.exceptions);
         }
 
-        // Job 13: the back key per menu state; store, links and quit.
+        // The back key per menu state; store, links and quit.
         [Fact]
         public void BackKeyStepsBackPerStateAndTogglesTheQuitDialogWithOneAd()
         {
@@ -233,7 +230,6 @@ namespace Game.Tests
             Assert.Empty(Host.exceptions);
         }
 
-        // Job 14
         [Fact]
         public void CharacterChoiceWrapsMovesTheCameraAndOnlyTheCommittedOneIsSpawned()
         {
@@ -263,7 +259,6 @@ namespace Game.Tests
             Assert.Empty(Host.exceptions);
         }
 
-        // Job 16
         [Fact]
         public void WeaponTilesFillPrimaryThenSecondaryAndATappedSlotEmptiesAndTurnsRunOff()
         {
@@ -298,7 +293,6 @@ namespace Game.Tests
             Assert.Empty(Host.exceptions);
         }
 
-        // Job 18
         [Fact]
         public void GameplayActivatesTheStageChosenInTheMenuAndSpawnsThePlayerWithItsTimer()
         {
@@ -322,7 +316,6 @@ namespace Game.Tests
             Assert.Empty(Host.exceptions);
         }
 
-        // Job 18: debug mode
         [Fact]
         public void DebugModeOverridesAndSavesTheStageToLoad()
         {
@@ -341,7 +334,6 @@ namespace Game.Tests
             Assert.Empty(Host.exceptions);
         }
 
-        // Job 20
         [Fact]
         public void PlayerFormsSwapWithTheirCamerasAndTheDefaultCameraComesOnAfterCompletion()
         {
@@ -382,7 +374,6 @@ namespace Game.Tests
             Assert.Empty(Host.exceptions);
         }
 
-        // Job 21
         [Fact]
         public void TankTakesHitsPlusExtraDamageAndItsKillIsSentOnceEvenIfHitAgain()
         {
@@ -419,7 +410,7 @@ namespace Game.Tests
             Assert.Empty(Host.exceptions);
         }
 
-        // Job 22, with the failed level adding to the chapter objectives only.
+        // The failed level adds to the chapter objectives only.
         [Fact]
         public void TorpedoesLaunchEveryTwentySecondsHomeOnThePlayerAndFailTheLevelAtZeroHealth()
         {
@@ -449,7 +440,6 @@ namespace Game.Tests
             Assert.Empty(Host.exceptions);
         }
 
-        // Job 23
         [Fact]
         public void CompletedStageCountsKillsByWeaponAndFormUnlocksTheNextStageAndSurvivesARestart()
         {
@@ -474,7 +464,7 @@ namespace Game.Tests
             Assert.Empty(Host.exceptions);
         }
 
-        // Job 23: the last stage of a chapter unlocks the next chapter's first stage; the last chapter's ends clean.
+        // The last stage of a chapter unlocks the next chapter's first stage; the last chapter's ends clean.
         [Fact]
         public void LastStageOfAChapterUnlocksTheNextChaptersFirstStage()
         {
