@@ -10,7 +10,6 @@ public class SelectByTag : MonoBehaviour
 
     public static void SelectObjectsWithTag()
     {
-        GameObject[] gameObjects;
-        gameObjects = GameObject.FindGameObjectsWithTag(SelectedTag);
+        GameObject[] gameObjects = GameObject.FindGameObjectsWithTag(SelectedTag);
     }
 }

@@ -117,8 +117,7 @@ public class SimpleAiScript : MonoBehaviour
 
     public GameObject FindClosestObj(string tag)
     {
-        GameObject[] objs;
-        objs = GameObject.FindGameObjectsWithTag(tag);
+        GameObject[] objs = GameObject.FindGameObjectsWithTag(tag);
 
         GameObject closestObj = null;
         float distance = Mathf.Infinity;
